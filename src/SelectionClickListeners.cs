@@ -207,8 +207,8 @@ public class SelectionClickListeners : MonoBehaviour
 			AjaxName.SetActive(true);
 			BlackwindName.SetActive(false);
 		}else if(StaticVariables.HorseID==2){
-			// Sets a health value per horse, then calls reset; horse 1 keeps whatever health was
-			// set before.
+			// Sets a health value per horse, then calls reset, which gives the chosen horse its
+			// full health (20 for horse 1).
 			StaticVariables.mHealth=30f;
 			CrispName.SetActive(false);
 			SwiftName.SetActive(false);
