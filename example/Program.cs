@@ -159,6 +159,8 @@ public static class Program {
 		selection.RightButton = Button("Right", buttons, 6, 0);
 		selection.BackButton = Button("Back", buttons, -6, -4);
 		selection.NextButton = Button("Next", buttons, 6, -4);
+		selection.UnlockAllButton = Button("UnlockAll", buttons, -6, 4);
+		selection.RestoreButton = Button("Restore", buttons, 6, 4);
 		selection.TouchArea = Button("TouchArea", null, 0, 0);
 		selection.TouchArea.transform.localScale = new Vector3(6, 4, 1);
 		selection.AjaxName = Text("Ajax", null, 0, 3, "Ajax").gameObject;

@@ -229,8 +229,8 @@ public class PlayerClickListener : MonoBehaviour {
 	//______________EVENT LISTENERS
 	
 	public void JumpButtonClickListener (object Sender) {
-		// A new jump is refused until OnJumpApprochingEnd clears the flag; that method is not
-		// called in this class.
+		// A new jump is refused until OnJumpApprochingEnd clears the flag; the horse_jump clip
+		// calls it as an animation event near its end.
 		if (IsHorseJumping == false) {
 			
 			IsHorseJumping = true;

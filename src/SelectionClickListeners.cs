@@ -11,6 +11,8 @@ public class SelectionClickListeners : MonoBehaviour
 	public GameObject BackButton;
 	public GameObject LeftButton;
 	public GameObject RightButton;
+	public GameObject UnlockAllButton;
+	public GameObject RestoreButton;
 	public GameObject buttons;
 	public GameObject SwiftName;
 	public GameObject BlackwindName;
@@ -130,6 +132,8 @@ public class SelectionClickListeners : MonoBehaviour
 		RightButton.GetComponent<DialogButton> ().TouchDown_Click_Event += RightDownClickListener;
 		NextButton.GetComponent<DialogButton> ().TouchDown_Click_Event += NextDownClickListener;
 		BackButton.GetComponent<DialogButton> ().TouchDown_Click_Event += BackDownClickListener;
+		UnlockAllButton.GetComponent<DialogButton> ().TouchDown_Click_Event += UnlockAllButton_OnClick;
+		RestoreButton.GetComponent<DialogButton> ().TouchDown_Click_Event += RestorekButton_OnClick;
 		
 		TouchArea.GetComponent<DialogButton> ().TouchUp_Click_Event += TouchArea_ClickListener;
 

@@ -145,6 +145,24 @@ public class JobTests {
 		Assert.False(animation.IsPlaying("horse_jump"));
 		Assert.True(animation.IsPlaying("horse_galloping"));
 		Assert.True(Get("trotting").audio.isPlaying);
+		Assert.False(Horse.GetComponent<CharacterMotor>().inputJump);
+		Do("click Jump");
+		Assert.True(animation.IsPlaying("horse_jump"));
+	}
+
+	[Fact]
+	public void UnlockAllIsAskedOfTheStoreAndOnlyAPaidAnswerUnlocks() {
+		Do("click Play", "click Right", "click UnlockAll");
+		Assert.Contains("purchase of " + AdNetworkID_Android.PACKAGE_NAME + ".unlock_all", output.ToString());
+		Assert.NotNull(Get("Buttons"));
+		Assert.NotNull(Get("Locked"));
+		Assert.Equal(0, PlayerPrefs.GetInt("Horse2"));
+		Do("click Restore");
+		Assert.Contains("restore asked for", output.ToString());
+		string unlockAll = AdNetworkID_Android.PACKAGE_NAME + ".unlock_all";
+		Get("Horse_Prefab1").GetComponent<SelectionClickListeners>().StoreSuccessfullPurchaseEventListener(unlockAll);
+		for (int id = 1; id <= 4; id++) Assert.Equal(1, PlayerPrefs.GetInt("Horse" + id));
+		Assert.Null(Get("Locked"));
 	}
 
 	[Fact]
