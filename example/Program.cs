@@ -146,10 +146,10 @@ public static class Program {
 		Sound("MM");
 		Sound("btnClick");
 		Obj("loading", null, 0, 0, -2).AddComponent<SpriteRenderer>().enabled = false;
-		GameObject horse1 = Horse("Horse_Prefab1", -17);
-		GameObject horse2 = Horse("Horse_Prefab2", -24);
-		Horse("Horse_Prefab3", -31);
-		Horse("Horse_Prefab4", -38);
+		GameObject horse1 = Horse("Horse_Prefab1", 254.9469f, -17);
+		GameObject horse2 = Horse("Horse_Prefab2", 254.9469f, -24);
+		Horse("Horse_Prefab3", 254.9469f, -31);
+		Horse("Horse_Prefab4", 254.9469f, -38);
 		horse2.AddComponent<GenericCollider>();
 		horse2.AddComponent<PlanarID>().planarid = 2;
 
@@ -194,8 +194,7 @@ public static class Program {
 		terrain.transform.localScale = new Vector3(200, 1, 2000);
 		terrain.AddComponent<BoxCollider>();
 
-		GameObject horse = Horse("Horse_Prefab", 0);
-		horse.transform.localPosition = new Vector3(277.2f, 0, 0);
+		GameObject horse = Horse("Horse_Prefab", 277.2f, 0);
 		horse.AddComponent<CharacterController>();
 		horse.AddComponent<BoxCollider>();
 		horse.AddComponent<CharacterMotor>();
@@ -301,9 +300,9 @@ public static class Program {
 		audio.snorClip = new AudioClip { name = "snore" };
 	}
 
-	/// <summary>A horse at z on the selection's row, with a child that has a renderer.</summary>
-	static GameObject Horse(string name, float z) {
-		GameObject horse = Obj(name, null, 254.9469f, 5, z);
+	/// <summary>A horse on the ground at x, z, with a child that has a renderer.</summary>
+	static GameObject Horse(string name, float x, float z) {
+		GameObject horse = Obj(name, null, x, 0, z);
 		Obj(name + " body", horse, 0, 0).AddComponent<MeshRenderer>();
 		return horse;
 	}
