@@ -25,7 +25,7 @@ public class AnimalMovement : MonoBehaviour
 	void FixedUpdate ()
 	{		
 		// Moves along the object's own forward axis; Speed 0 leaves it in place.
-		this.myTransform.Translate(Vector3.forward*Time.smoothDeltaTime*this.Speed);
+		this.myTransform.Translate(Vector3.forward*Time.deltaTime*this.Speed);
 	}
 	
 }

@@ -199,11 +199,10 @@ public class DialogButton:MonoBehaviour
 	                                   iTween.Hash("x",px,"y",py,"time",.4f,"easetype",iTween.EaseType.easeOutElastic));
 							if(hasTexture)
 								render.sprite = texture1;
-						}
 	                    
-						// On mouse release the up event fires even when disabled, unlike on touch.
-						if(TouchUp_Click_Event != null)
-							TouchUp_Click_Event(this.transform.gameObject);
+							if(TouchUp_Click_Event != null)
+								TouchUp_Click_Event(this.transform.gameObject);
+						}
 	                }
 					
 					selected = null;

@@ -27,6 +27,7 @@ public class GenericCollider : MonoBehaviour
         if (collision.gameObject.name=="Horse" && !isColliding)
         {
             mAudioScript.playMusic(9);
+            isColliding = true;
         }
     }
 

@@ -156,8 +156,8 @@ public class PlayerClickListener : MonoBehaviour {
 		if (!PauseObject.activeInHierarchy) {
 			
 			// Yaw is the tilt times 22, so a full sideways tilt of 1 turns the horse 22 degrees; x
-			// and z take quaternion components, not angles.
-			HorsePrefab_transform.eulerAngles=new Vector3 (HorsePrefab_transform.rotation.x,tilt*22f,HorsePrefab_transform.rotation.y);
+			// and z keep their angles.
+			HorsePrefab_transform.eulerAngles=new Vector3 (HorsePrefab_transform.eulerAngles.x,tilt*22f,HorsePrefab_transform.eulerAngles.z);
 			
 			horsePrefab_controller.Move (HorsePrefab_transform.TransformDirection (Vector3.forward) * speed * Time.deltaTime);
 		}
@@ -301,13 +301,13 @@ public class PlayerClickListener : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Health at or below zero ends the run; a positive result only shortens the bar.
+	/// Health at or below zero ends the run, once; a positive result only shortens the bar.
 	/// </summary>
 	public void HealthDown (float Decrement) {
 		StaticVariables.mHealth -= Decrement;
 		if (StaticVariables.mHealth>0) {
 			HealthBar.ReduceHealth();
-		} else {
+		} else if (!GameOver) {
 			
 			HealthBar.ReduceHealth(0);
 			animation.Play("horse_Idle");

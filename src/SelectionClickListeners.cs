@@ -148,17 +148,17 @@ public class SelectionClickListeners : MonoBehaviour
 		if (StaticVariables.soundsEnabled) {
 			GameObject.Find ("btnClick").audio.Play ();
 		}
-		// Locked horses open the buy screen; the buy box for ids 2 to 4 is shown whether or not
-		// the horse is owned.
+		// Locked horses open the buy screen with the buy box of ids 2 to 4.
 		if(PlayerPrefs.GetInt("Horse"+StaticVariables.HorseID,0)==0){
 			BuyScreen.SetActive(true);
 			DisableButtons();
-		}if(StaticVariables.HorseID==2){
-			Horse2BuyBox.SetActive(true);
-		}else if(StaticVariables.HorseID==3){
-			Horse3BuyBox.SetActive(true);
-		}else if(StaticVariables.HorseID==4){
-			Horse4BuyBox.SetActive(true);
+			if(StaticVariables.HorseID==2){
+				Horse2BuyBox.SetActive(true);
+			}else if(StaticVariables.HorseID==3){
+				Horse3BuyBox.SetActive(true);
+			}else if(StaticVariables.HorseID==4){
+				Horse4BuyBox.SetActive(true);
+			}
 		}
 	}
 	

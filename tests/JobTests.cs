@@ -220,6 +220,8 @@ public class JobTests {
 		Assert.Equal("0.1 kms", TextOf("Distance"));
 		Assert.Equal("00:03", TextOf("Play time"));
 		Assert.Contains("AdMob: interstitial", output.ToString());
+		Do("hit Hurdle1");
+		Assert.Equal(cash, PlayerPrefs.GetInt("UserCash"));
 	}
 
 	[Fact]
@@ -284,6 +286,10 @@ public class JobTests {
 		Assert.Equal(1.5f, left.transform.localScale.x, 2);
 		Assert.Equal("Left", left.GetComponent<SpriteRenderer>().sprite.name);
 		Assert.Equal(-6f, left.transform.localPosition.x);
+		Do("click Right");
+		Get("TouchArea").GetComponent<DialogButton>().SetDisable(true);
+		Do("click TouchArea");
+		Assert.Null(Get("BuyScreen"));
 
 		Application.platform = RuntimePlatform.Android;
 		int horse = StaticVariables.HorseID;
