@@ -17,8 +17,7 @@ public class AudioScript : MonoBehaviour
 	//Private methods
 	private AudioSource getAudioSource(AudioClip clip, bool loop, bool playAwake, float vol)
 	{
-		AudioSource ss;
-		ss = gameObject.AddComponent<AudioSource>();
+		AudioSource ss = gameObject.AddComponent<AudioSource>();
 		ss.clip = clip;
 		ss.loop = loop;
 		ss.playOnAwake = playAwake;

@@ -58,7 +58,7 @@ public class DialogButton:MonoBehaviour
 		px = transform.localScale.x;
 		py = transform.localScale.y;
 		
-		render = gameObject.GetComponent<SpriteRenderer>() as SpriteRenderer;
+		render = gameObject.GetComponent<SpriteRenderer>();
 	}
 	
 	public void SetActive(bool s) {
@@ -222,11 +222,10 @@ public class DialogButton:MonoBehaviour
 	}
 	
 	public void makeMultiresolution(bool MultiresScale, bool MultiresPosition) {
-		float x = (float)Screen.width;
-		float y = (float)Screen.height;
+		float x = Screen.width;
+		float y = Screen.height;
 		
 		float PrevScalex = transform.localScale.x;
-		float PrevScaley = transform.localScale.y;
 		
 		// Rescales x from the default aspect to the screen's. Example: scale 1 at 960x640 default
 		// on a 1920x1080 screen gives 1*640/960*1920/1080 ≈ 1.185.

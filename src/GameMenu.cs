@@ -51,14 +51,14 @@ public class GameMenu : MonoBehaviour
 		// Maps a value from a 960-wide reference to screen pixels: 480 becomes half of
 		// Screen.width.
 		x = value/960.0f*100.0f;
-		return (float)((x/100.0f)*Screen.width);
+		return (x/100.0f)*Screen.width;
 	}
 	
 	public float getY(float value)
 	{
 		// Y uses a 540-high reference, unlike the 640 height DialogButton uses.
 		y = value/540.0f*100.0f;
-		return (float)((y/100.0f)*Screen.height);
+		return (y/100.0f)*Screen.height;
 	}
 	
 	

@@ -381,9 +381,7 @@ public class PlayerClickListener : MonoBehaviour {
 	/// Cash is a tenth of the score, truncated, so 5437 points give 543.
 	/// </summary>
 	public int CalculateCash () {
-		int UserGotCash = 0;
-		
-		UserGotCash=(int)(StaticVariables.mScore*0.1f);
+		int UserGotCash=(int)(StaticVariables.mScore*0.1f);
 		print("User got cash :     "+UserGotCash+"    mScore:   "+StaticVariables.mScore);
 		return UserGotCash;
 	}
