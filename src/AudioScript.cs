@@ -17,12 +17,12 @@ public class AudioScript : MonoBehaviour
 	//Private methods
 	private AudioSource getAudioSource(AudioClip clip, bool loop, bool playAwake, float vol)
 	{
-		AudioSource ss = gameObject.AddComponent<AudioSource>();
-		ss.clip = clip;
-		ss.loop = loop;
-		ss.playOnAwake = playAwake;
-		ss.volume = vol;
-		return ss;
+		AudioSource source = gameObject.AddComponent<AudioSource>();
+		source.clip = clip;
+		source.loop = loop;
+		source.playOnAwake = playAwake;
+		source.volume = vol;
+		return source;
 	}
 
 	// Use this for initialization
@@ -41,21 +41,21 @@ public class AudioScript : MonoBehaviour
 	/// Codes: -2 stops the music, 3 plays the crash, 4 plays the snore; -1, 2 and any other value
 	/// do nothing.
 	/// </summary>
-	public void playMusic(int animation) 
+	public void playMusic(int code) 
 	{
-		if (animation == -1)
+		if (code == -1)
 		{
 		}
-		else if((animation == -2))
+		else if(code == -2)
 		{
 			bgMusicAudioSource.Stop();		
 		}
 
-		else if (animation == 2) //used as falling from slip or fall
+		else if (code == 2) //used as falling from slip or fall
 		{
 		}
 
-		else if (animation == 3)  //used as pit collide
+		else if (code == 3)  //used as pit collide
 		{
 			// The isPlaying check keeps repeated hits from restarting a clip that is still
 			// playing.
@@ -68,7 +68,7 @@ public class AudioScript : MonoBehaviour
 			}
 		}
 
-		else if (animation == 4)  //used as Snoring hit
+		else if (code == 4)  //used as Snoring hit
 		{
 			if(!snorSource.isPlaying && StaticVariables.soundsEnabled)
 			{

@@ -229,10 +229,10 @@ public class DialogButton:MonoBehaviour
 		
 		// Rescales x from the default aspect to the screen's. Example: scale 1 at 960x640 default
 		// on a 1920x1080 screen gives 1*640/960*1920/1080 ≈ 1.185.
-		float tizen = (((PrevScalex*DefaultScreenHeight)/DefaultScreenWidth)*x)/y;
+		float newScaleX = (((PrevScalex*DefaultScreenHeight)/DefaultScreenWidth)*x)/y;
 		
 		if(MultiresScale)
-			transform.localScale = new Vector3(tizen,transform.localScale.y,transform.localScale.z);
+			transform.localScale = new Vector3(newScaleX,transform.localScale.y,transform.localScale.z);
 		if(MultiresPosition) {
 			// Position x uses the same aspect ratio as the scale, so buttons keep their spacing on
 			// wider screens.

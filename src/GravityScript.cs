@@ -19,10 +19,10 @@ public class GravityScript : MonoBehaviour {
 		
 		// Casts from range above the object downward over range, so ground up to range above the
 		// pivot is still found.
-		Vector3 temp_pos = new Vector3(this.transform.position.x,this.transform.position.y+range,this.transform.position.z);
+		Vector3 rayStart = new Vector3(this.transform.position.x,this.transform.position.y+range,this.transform.position.z);
 		
 		
-		if(Physics.Raycast(temp_pos, transform.TransformDirection(Vector3.down), out hit, range,layerMask))
+		if(Physics.Raycast(rayStart, transform.TransformDirection(Vector3.down), out hit, range,layerMask))
 		{
 		
 			
@@ -30,8 +30,8 @@ public class GravityScript : MonoBehaviour {
 			{
 				
 				// Snaps to the hit point: (y + range) - distance equals the ground height.
-				float normalizer =  temp_pos.y-hit.distance;
-				this.transform.position = new Vector3(this.transform.position.x,normalizer,this.transform.position.z);
+				float groundHeight =  rayStart.y-hit.distance;
+				this.transform.position = new Vector3(this.transform.position.x,groundHeight,this.transform.position.z);
 				
 				// Ground more than 0.5 above the pivot also lifts the object by one unit this
 				// frame.
@@ -44,10 +44,10 @@ public class GravityScript : MonoBehaviour {
 		else
 		{
 			
-			temp_pos = new Vector3(this.transform.position.x,this.transform.position.y+range,this.transform.position.z);
+			rayStart = new Vector3(this.transform.position.x,this.transform.position.y+range,this.transform.position.z);
 			// A slightly longer ray (range + 0.5) keeps an object just above the ground from
 			// falling again.
-			if(!Physics.Raycast(temp_pos, transform.TransformDirection(Vector3.down), out hit, range+.5f,layerMask))
+			if(!Physics.Raycast(rayStart, transform.TransformDirection(Vector3.down), out hit, range+.5f,layerMask))
 			{
 				
 				// With no ground below, it falls at a constant 15 units per second, not with

@@ -3,7 +3,7 @@ using UnityEngine;
 public class HealthBarScript : MonoBehaviour
 {
     private float TotalHealth;
-    private float healthReduced = 0;
+    private float healthPercent = 0;
     // in percentage
 
     private double BarLength;
@@ -51,12 +51,12 @@ public class HealthBarScript : MonoBehaviour
     {
         // Percent of health remaining. Example: 30 of 100 gives 30, so the scale is 0.3 of the
         // range above the minimum.
-        healthReduced = (StaticVariables.mHealth/TotalHealth) * 100;
+        healthPercent = (StaticVariables.mHealth/TotalHealth) * 100;
 
-        toIncrementSize = (BarLength2*healthReduced)/100;
+        toIncrementSize = (BarLength2*healthPercent)/100;
         // Shifts left by half the lost part so the bar seems to shrink from one end; 30% left
         // moves it 0.35 of GreenbarObj_Length.
-        GreenBarObj_NewPos_x = GreenbarObj_Length * ((100 - healthReduced) * 0.5f) / 100;
+        GreenBarObj_NewPos_x = GreenbarObj_Length * ((100 - healthPercent) * 0.5f) / 100;
 
         Bar_CurrentLength = Bar_StartLength + toIncrementSize;
 
@@ -75,10 +75,10 @@ public class HealthBarScript : MonoBehaviour
     public void ReduceHealth(int value)
     {
         print(StaticVariables.mHealth);
-        healthReduced = (1 / TotalHealth) * 100;
+        healthPercent = (1 / TotalHealth) * 100;
 
-        toIncrementSize = (BarLength2 * healthReduced) / 100;
-        GreenBarObj_NewPos_x = GreenbarObj_Length * ((100 - healthReduced) * 0.5f) / 100;
+        toIncrementSize = (BarLength2 * healthPercent) / 100;
+        GreenBarObj_NewPos_x = GreenbarObj_Length * ((100 - healthPercent) * 0.5f) / 100;
 
         Bar_CurrentLength = Bar_StartLength + toIncrementSize;
 

@@ -74,10 +74,10 @@ public class LockDialogClickListener : MonoBehaviour
 	
 	public void CheckOut(int Price)
 	{
-		int type = PlayerPrefs.GetInt("UserCash",0);
+		int userCash = PlayerPrefs.GetInt("UserCash",0);
 		
 		// Takes the price off without a check; callers compare cash to price first.
-		PlayerPrefs.SetInt("UserCash",type-Price);   
+		PlayerPrefs.SetInt("UserCash",userCash-Price);   
 		
 			mSelectionScript.UpdateCash();
 	}

@@ -30,7 +30,7 @@ public class PlayerClickListener : MonoBehaviour {
 	private float Level_charSpeed;
 	private float DecidedSpeed;
 	public float accelemeterFactor;
-	private Vector3 ScorePopup_text_detsination = new Vector3 (-0.9976356f, -0.5928202f, 6.12638f);
+	private Vector3 ScorePopup_text_destination = new Vector3 (-0.9976356f, -0.5928202f, 6.12638f);
 	
 	private bool GameOver;
 	private bool RotatedLeft;
@@ -184,7 +184,7 @@ public class PlayerClickListener : MonoBehaviour {
 			StaticVariables.mScore+=5;
 			scoreText.text = StaticVariables.mScore + string.Empty;
 
-			time_gameplay.text=ToHoursMinutesSeconds(GameplayTime);
+			time_gameplay.text=ToMinutesSeconds(GameplayTime);
 			
 			
 			// Each threshold fires once because of its flag; the else-if means level 2 waits at
@@ -209,14 +209,14 @@ public class PlayerClickListener : MonoBehaviour {
 		if(!ScorePopup_text.gameObject.activeSelf){
 			ScorePopup_text.gameObject.SetActive(true);
 		}
-		ScorePopup_text.transform.position = Vector3.Lerp (ScorePopup_text.transform.position, ScorePopup_text_detsination, Time.deltaTime);
+		ScorePopup_text.transform.position = Vector3.Lerp (ScorePopup_text.transform.position, ScorePopup_text_destination, Time.deltaTime);
 		float i =1;
 		while(i>=0){
 			Color TextColor=ScorePopup_text.transform.GetComponent<MeshRenderer>().material.color;
 			TextColor.a=i;
 			ScorePopup_text.transform.GetComponent<MeshRenderer>().material.color=TextColor;
 
-			ScorePopup_text.transform.position = Vector3.Lerp (ScorePopup_text.transform.position, ScorePopup_text_detsination, Time.deltaTime);
+			ScorePopup_text.transform.position = Vector3.Lerp (ScorePopup_text.transform.position, ScorePopup_text_destination, Time.deltaTime);
 			yield return null;
 			i-=Time.deltaTime;
 		}
@@ -329,7 +329,7 @@ public class PlayerClickListener : MonoBehaviour {
 		Usercash_text.text=CalculateCash()+" ";
 		PlayerPrefs.SetInt ("UserCash", CurrentCash + CalculateCash ());
 		
-		GameplayTime_text.text=ToHoursMinutesSeconds(GameplayTime);
+		GameplayTime_text.text=ToMinutesSeconds(GameplayTime);
 		CalculateDistance ();
 		animation.Play ("horse_death");
 		Buttons.SetActive (false);
@@ -357,10 +357,10 @@ public class PlayerClickListener : MonoBehaviour {
 	/// Formats seconds as minutes:seconds, e.g. 125.7 becomes "02:05"; minutes are not capped at
 	/// 59.
 	/// </summary>
-	private string ToHoursMinutesSeconds (float seconds) {
-		float ms = seconds % 60;
-		int rawmins = (int)seconds / 60;
-		return ToDualDigit (rawmins) + ":" + ToDualDigit ((int)ms);
+	private string ToMinutesSeconds (float seconds) {
+		float restSeconds = seconds % 60;
+		int minutes = (int)seconds / 60;
+		return ToDualDigit (minutes) + ":" + ToDualDigit ((int)restSeconds);
 	}
 	private string ToDualDigit (int value) {
 		if (value < 10) {

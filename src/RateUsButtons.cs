@@ -25,15 +25,15 @@ public class RateUsButtons : MonoBehaviour {
 	}
 	private void RateUsUpClickListener(GameObject sender){
 		PlayerPrefs.SetInt("Rated",1);
-		CloseDailogBox();
+		CloseDialogBox();
 		Application.OpenURL("market://details?id="+AdNetworkID_Android.PACKAGE_NAME);
 	}
 	private void NotNowClickListener(GameObject sender){
 	}
 	private void NotNowUpClickListener(GameObject sender){
-		CloseDailogBox();
+		CloseDialogBox();
 	}
-	private void CloseDailogBox(){
+	private void CloseDialogBox(){
 		RateUsObj.SetActive(false);
 	}
 	

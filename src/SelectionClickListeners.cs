@@ -133,7 +133,7 @@ public class SelectionClickListeners : MonoBehaviour
 		NextButton.GetComponent<DialogButton> ().TouchDown_Click_Event += NextDownClickListener;
 		BackButton.GetComponent<DialogButton> ().TouchDown_Click_Event += BackDownClickListener;
 		UnlockAllButton.GetComponent<DialogButton> ().TouchDown_Click_Event += UnlockAllButton_OnClick;
-		RestoreButton.GetComponent<DialogButton> ().TouchDown_Click_Event += RestorekButton_OnClick;
+		RestoreButton.GetComponent<DialogButton> ().TouchDown_Click_Event += RestoreButton_OnClick;
 		
 		TouchArea.GetComponent<DialogButton> ().TouchUp_Click_Event += TouchArea_ClickListener;
 
@@ -262,7 +262,7 @@ public class SelectionClickListeners : MonoBehaviour
 		}
 	}
 	
-	private void RestorekButton_OnClick (GameObject sender) {
+	private void RestoreButton_OnClick (GameObject sender) {
 		storeScript.RestoreProduct ();
 		
 	}
